@@ -1,0 +1,141 @@
+using UnityEngine;
+
+/// <summary>
+/// Surface height here is this transform's y plus WaterOffset, and entering or leaving counts only
+/// when the body moves the matching way.
+/// </summary>
+public class BouyancyMesh : MonoBehaviour
+{
+    public float SuctionEffect;
+    public float WaterOffset = -1;
+
+    public float WaterDrag=0.5f;
+    public float BouyancyAdjust =1f;
+
+    void OnTriggerEnter(Collider other)
+    {
+        // Only a body moving downward counts as entering; any other entry zeroes Upforce instead.
+        if (other.rigidbody && other.rigidbody.velocity.y < 0)
+        {
+            WaterEnter(other);
+        }
+        else
+        {
+            Floats float1 = other.gameObject.GetComponent<Floats>();
+            if (float1)
+            {
+                float1.Upforce = 0;
+            }
+        }
+
+    }
+
+
+
+    void OnTriggerExit(Collider other)
+    {
+        // Only a body moving upward counts as leaving; any other exit sets Upforce to Density *
+        // BouyancyAdjust.
+        if (other.rigidbody && other.rigidbody.velocity.y > 0)
+        {
+            WaterExit(other);
+        }
+        else
+        {
+            Floats float1 = other.gameObject.GetComponent<Floats>();
+            if (float1)
+            {
+                float1.Upforce = float1.Density * BouyancyAdjust;
+            }
+        }
+    }
+
+
+    void OnTriggerStay(Collider other)
+    {
+        if (other.gameObject.tag != "Ground")
+        {
+            Floats float1 = other.gameObject.GetComponent<Floats>();
+            if (float1 && other.gameObject.rigidbody)
+            {
+
+                // Example: transform at y = 2 with WaterOffset -1 puts the surface at y = 1.
+                float surface = transform.position.y + WaterOffset;
+                float difference = surface - other.transform.position.y;
+
+                // Full force from 0.5 below the surface down, none from 0.5 above, linear in
+                // between.
+                difference = Mathf.Clamp(difference + 0.5f, 0, 1);
+                other.gameObject.rigidbody.AddForce(Vector3.up * float1.Density * difference * BouyancyAdjust);
+            }
+        }
+    }
+
+    void WaterEnter(Collider other)
+    {
+        if (other.gameObject.tag != "Ground")
+        {
+            if (Mathf.Abs(other.gameObject.rigidbody.velocity.y) > 2f)
+            {
+                Debug.Log(other.gameObject.rigidbody.velocity.magnitude.ToString());
+                float Vol = other.gameObject.rigidbody.velocity.magnitude / 13f;
+                Vol = Mathf.Clamp(Vol, 0f, 10f);
+                AudioController.Play("SplashDown", other.gameObject.transform.position, null, Vol);
+                string splashName = string.Empty;
+                if (Mathf.Abs(other.gameObject.rigidbody.velocity.y) > 3.5f)
+                {
+                    splashName = "LittleSplash";
+                }
+                else
+                {
+                    splashName = "BigSplash";
+                }
+                GameObject MyInstantiatedPrefab = Instantiate(Resources.Load(splashName), other.gameObject.transform.position, Quaternion.LookRotation(Vector3.up)) as GameObject;
+                MyInstantiatedPrefab.gameObject.GetComponent<ParticleSystem>().startSpeed =
+                    other.gameObject.rigidbody.velocity.magnitude / 2;
+                Destroy(MyInstantiatedPrefab, 3f);
+            }
+            Floats float1 = other.gameObject.GetComponent<Floats>();
+            if (float1 && other.gameObject.rigidbody)
+            {
+                // Keep the pre-water drag so WaterExit can restore it.
+                float1.airDrag = other.gameObject.rigidbody.drag;
+                float1.Underwater = true;
+                // Reported elevation is the parent's y, not transform.y + WaterOffset as used in
+                // OnTriggerStay.
+                float1.WaterElevation = this.gameObject.transform.parent.transform.position.y;
+                other.gameObject.rigidbody.drag = this.WaterDrag;
+            }
+        }
+        
+    }
+
+    void WaterExit(Collider other)
+    {
+        if (other.gameObject.tag != "Ground")
+        {
+            // The downward pull grows with upward speed, so fast exits are damped more.
+            other.gameObject.rigidbody.AddForce(Vector3.down * other.gameObject.rigidbody.velocity.y * SuctionEffect);
+            if (Mathf.Abs(other.gameObject.rigidbody.velocity.y) > 2f)
+            {
+                float Vol = other.gameObject.rigidbody.velocity.magnitude / 13f;
+                Vol = Mathf.Clamp(Vol, 0f, 10f);
+                AudioController.Play("SplashUp", other.gameObject.transform.position, null, Vol);
+                GameObject MyInstantiatedPrefab = Instantiate(Resources.Load("LittleSplash"), other.gameObject.transform.position, Quaternion.LookRotation(Vector3.up)) as GameObject;
+                MyInstantiatedPrefab.gameObject.GetComponent<ParticleSystem>().startSpeed =
+                    other.gameObject.rigidbody.velocity.magnitude;
+                Destroy(MyInstantiatedPrefab, 3f);
+            }
+
+            Floats float1 = other.gameObject.GetComponent<Floats>();
+            if (float1 && other.gameObject.rigidbody)
+            {
+                // Restores the drag saved in WaterEnter.
+                other.gameObject.rigidbody.drag = float1.airDrag;
+                float1.Underwater = false;
+                float1.WaterElevation = 0;
+            }
+        }
+
+    }
+}
