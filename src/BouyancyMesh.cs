@@ -101,9 +101,7 @@ public class BouyancyMesh : MonoBehaviour
                 // Keep the pre-water drag so WaterExit can restore it.
                 float1.airDrag = other.gameObject.rigidbody.drag;
                 float1.Underwater = true;
-                // Reported elevation is the parent's y, not transform.y + WaterOffset as used in
-                // OnTriggerStay.
-                float1.WaterElevation = this.gameObject.transform.parent.transform.position.y;
+                float1.WaterElevation = transform.position.y + WaterOffset;
                 other.gameObject.rigidbody.drag = this.WaterDrag;
             }
         }

@@ -54,8 +54,8 @@ public class Butterfly : MonoBehaviour
             // distance already travelled toward the current heading
             float newDistance = distance - Vector3.Distance(transform.position, heading);
 
-            // multiply the contact normal by that distance and use it as the new heading
-            heading = newDistance * contact.normal;
+            // the new heading lies that distance off the obstacle, along the contact normal
+            heading = transform.position + newDistance * contact.normal;
 
         }
     }

@@ -212,7 +212,7 @@ public class CubeController : MonoBehaviour {
         }
         if (euthinasia)
         {
-            Destroy(this.gameObject);
+            DestroyCube(this.gameObject);
 
         }
         if (CubeDead == false) {
@@ -327,7 +327,7 @@ public class CubeController : MonoBehaviour {
 						collisionForce *= Mathf.Clamp(collision.relativeVelocity.magnitude ,0f,15f);
 						collisionForce *=0.5f;
 						collisionForce +=2;
-						Vector3 cubeAccelerationByPlayer = (playerDirection*collisionForce*PlayerShoveBonus);
+						Vector3 cubeAccelerationByPlayer = (playerDirection*collisionForce*CubeShoveBonus);
 						cubeAccelerationByPlayer = Vector3.ClampMagnitude(cubeAccelerationByPlayer, 350);
 						//Cap the player' so that cube does not hit them like UFO
 

@@ -17,19 +17,15 @@ public class DisableTargetPerElevation : MonoBehaviour {
 	/// </summary>
 	private bool TargetEnabled = true;
 
-	/// <summary>
-	/// The names are inverted: a triggered condition hides the target and an untriggered one shows
-	/// it.
-	/// </summary>
 	void TriggerEnabled() {
 		if(target){
-			target.SetActive(false);
+			target.SetActive(true);
 		}
 	}
 
 	void TriggerDisabled() {
 		if(target){
-			target.SetActive(true);
+			target.SetActive(false);
 		}
 	}
 		

@@ -39,8 +39,8 @@ public class FishMovements : MonoBehaviour {
 
 		do {
 			if(scared && tempInt < 20){
-				Vector3 scareVector = player.position - transform.position;
-				// The heading is toward the player's position, and maxDist sets its length: 20
+				Vector3 scareVector = transform.position - player.position;
+				// The heading is away from the player's position, and maxDist sets its length: 20
 				// units with the defaults.
 				destination = transform.position + maxDist * ( scareVector.normalized + (Random.insideUnitSphere * 0.2f));
 			} else {
@@ -108,8 +108,7 @@ public class FishMovements : MonoBehaviour {
 				transform.rotation = Quaternion.Lerp(transform.rotation, rotation, TurnSpeed * Time.deltaTime);
 			}
 		} else {
-			// The new heading is never a scared one, so fleeing only changes speed.
-			FindNewHeading();
+			FindNewHeading(scared);
 		}
 		
 		if(Time.time > speedChangeTime) {

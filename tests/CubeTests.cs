@@ -112,6 +112,9 @@ public class CubeTests {
 		GameObject player = Scene.Body("Player", Vector3.zero).gameObject;
 		GameObject cube = CubeController.AddCube(Vector3.zero, 2f);
 		player.transform.position = cube.transform.position + new Vector3(3, 0, 0);
+		CubeController controller = cube.GetComponent<CubeController>();
+		controller.CubeShoveBonus = 100f;
+		controller.PlayerShoveBonus = 1f;
 		Engine.RunFrames(30);
 
 		// From below: along the contact normal, its height left out.
@@ -119,7 +122,11 @@ public class CubeTests {
 		Assert.True(player.rigidbody.velocity.x > 0);
 		Assert.Equal(0f, player.rigidbody.velocity.y);
 
-		// From the side, the taller cube pushes the player away: 7 * 60 is capped to 350.
+		// From the side, the taller cube pushes the player away by CubeShoveBonus: 3.25 * 100, and
+		// 7 * 100 is capped to 350.
+		player.rigidbody.velocity = Vector3.zero;
+		Scene.Hit(cube, player, new Vector3(2.5f, 0, 0), new Vector3(1, 0, 0));
+		Scene.Near(new Vector3(325 * Time.fixedDeltaTime, 0, 0), player.rigidbody.velocity);
 		player.rigidbody.velocity = Vector3.zero;
 		Scene.Hit(cube, player, new Vector3(10, 0, 0), new Vector3(1, 0, 0));
 		Scene.Near(new Vector3(350 * Time.fixedDeltaTime, 0, 0), player.rigidbody.velocity);
@@ -154,12 +161,14 @@ public class CubeTests {
 	[Fact]
 	public void DestroyAllClearsEveryCubeAndKillCubeFlattensOne() {
 		Scene.Begin();
+		int before = CubeController.CubeCount;
 		CubeController.AddCube();
 		CubeController.AddCube(new Vector3(5, 0, 0));
 		Engine.RunFrames(1);
 		CubeController.DestroyAll();
 		Engine.RunFrames(5);
 		Assert.Empty(Scene.All<CubeController>());
+		Assert.Equal(before, CubeController.CubeCount);
 
 		GameObject player = Scene.Body("Player", new Vector3(0, 3, 0)).gameObject;
 		GameObject cube = CubeController.AddCube(Vector3.zero, 2f);

@@ -58,6 +58,39 @@ public class WaterTests {
 	}
 
 	[Fact]
+	public void WaterMeshCountsEntryGoingDownAndExitGoingUp() {
+		Scene.Begin();
+		BouyancyMesh mesh = Scene.Make("Water", new Vector3(0, 5, 0)).AddComponent<BouyancyMesh>();
+		Collider body = Scene.Body("Untagged", new Vector3(0, 3.8f, 0));
+		Floats floats = body.gameObject.AddComponent<Floats>();
+		floats.Upforce = 3f;
+		body.rigidbody.velocity = new Vector3(0, 1, 0);
+		mesh.gameObject.SendMessage("OnTriggerEnter", body);
+		Assert.Equal(0f, floats.Upforce);
+		Assert.False(floats.Underwater);
+
+		body.rigidbody.velocity = new Vector3(0, -1, 0);
+		mesh.gameObject.SendMessage("OnTriggerEnter", body);
+		Assert.True(floats.Underwater);
+		Assert.Equal(4f, floats.WaterElevation);
+		Assert.Equal(0.5f, body.rigidbody.drag);
+
+		// 0.2 below the surface at 5 - 1: the ramp gives 0.7 of Density.
+		body.rigidbody.velocity = Vector3.zero;
+		mesh.gameObject.SendMessage("OnTriggerStay", body);
+		Assert.Equal(6f * 0.7f * Time.fixedDeltaTime, body.rigidbody.velocity.y, 4);
+
+		body.rigidbody.velocity = new Vector3(0, -1, 0);
+		mesh.gameObject.SendMessage("OnTriggerExit", body);
+		Assert.Equal(6f, floats.Upforce);
+		Assert.True(floats.Underwater);
+		body.rigidbody.velocity = new Vector3(0, 1, 0);
+		mesh.gameObject.SendMessage("OnTriggerExit", body);
+		Assert.False(floats.Underwater);
+		Assert.Equal(0f, body.rigidbody.drag);
+	}
+
+	[Fact]
 	public void FloatsIsPushedUpByUpforceOnlyUnderwater() {
 		Scene.Begin();
 		Collider body = Scene.Body("Untagged", Vector3.zero);

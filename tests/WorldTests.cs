@@ -19,6 +19,29 @@ public class WorldTests {
 	}
 
 	[Fact]
+	public void ButterflyFliesToHeadingsAndTurnsOffWhatItHits() {
+		Scene.Begin();
+		Butterfly butterfly = Scene.Make("Butterfly", new Vector3(50, 10, 50)).AddComponent<Butterfly>();
+		Engine.RunFrames(20);
+		float flown = Vector3.Distance(new Vector3(50, 10, 50), butterfly.transform.position);
+		Assert.InRange(flown, 20 * 1 * Time.deltaTime - 1e-3f, 20 * 6 * Time.deltaTime + 1e-3f);
+
+		// A wall on its -x side: it turns off along the normal by the distance it has flown, not
+		// toward the world's origin.
+		Vector3 bumped = butterfly.transform.position;
+		Scene.Hit(butterfly.gameObject, Scene.Make("Wall", bumped - new Vector3(1, 0, 0)), Vector3.zero, new Vector3(1, 0, 0));
+		Engine.RunFrames(1);
+		Assert.True(butterfly.transform.position.x > bumped.x);
+		Scene.Near(new Vector3(0, bumped.y, bumped.z), new Vector3(0, butterfly.transform.position.y, butterfly.transform.position.z));
+
+		for(int frame = 0; frame < 1000; frame++) {
+			Engine.RunFrames(1);
+			Assert.InRange(butterfly.transform.position.y, butterfly.minY, butterfly.maxY);
+		}
+		Assert.True(Vector3.Distance(bumped, butterfly.transform.position) > 1f);
+	}
+
+	[Fact]
 	public void FlowerGrowsPetalsAroundItAndSpins() {
 		Scene.Begin();
 		GameObject petal = new GameObject("Petal");
@@ -101,6 +124,57 @@ public class WorldTests {
 		sensor.gameObject.SendMessage("OnTriggerEnter", cube);
 		sensor.gameObject.SendMessage("OnTriggerExit", cube);
 		Assert.True(sensor.GetTriggerState);
+	}
+
+	[Fact]
+	public void TargetIsShownWhileTheElevationConditionHolds() {
+		foreach(float startY in new[] { 5f, -5f }) {
+			Scene.Begin();
+			DisableTargetPerElevation hide = Scene.Make("Sensor", new Vector3(0, startY, 0)).AddComponent<DisableTargetPerElevation>();
+			hide.compareType = DisableTargetPerElevation.CompareType.Greater;
+			hide.target = new GameObject("Target");
+			Engine.RunFrames(1);
+			Assert.Equal(startY > 0, hide.target.activeSelf);
+			hide.transform.position = new Vector3(0, -startY, 0);
+			Engine.RunFrames(1);
+			Assert.Equal(startY < 0, hide.target.activeSelf);
+			hide.transform.position = new Vector3(0, startY, 0);
+			Engine.RunFrames(1);
+			Assert.Equal(startY > 0, hide.target.activeSelf);
+		}
+	}
+
+	[Fact]
+	public void FishSwimsAroundWallsAndFleesThePlayer() {
+		Scene.Begin();
+		GameObject player = Scene.Body("Player", new Vector3(0, 30, 1000)).gameObject;
+		Scene.Make("Wall", new Vector3(52, 30, 0)).AddComponent<Collider>().transform.localScale = new Vector3(100, 100, 100);
+		FishMovements fish = Scene.Make("Fish", new Vector3(0, 30, 0)).AddComponent<FishMovements>();
+		Engine.RunFrames(1);
+		Assert.InRange(fish.transform.localScale.x, 0.6f, 1.4f);
+		for(int frame = 0; frame < 1000; frame++) {
+			Vector3 before = fish.transform.position;
+			Engine.RunFrames(1);
+			Assert.True(Vector3.Distance(before, fish.transform.position) <= 3 * Time.deltaTime + 1e-4f);
+			Assert.Equal(30f, fish.transform.position.y);
+			Assert.True(fish.transform.position.x < 2);
+		}
+
+		// Scared: it heads away from the player at 2.5 to 15.
+		player.transform.position = fish.transform.position + new Vector3(0, 0, 1);
+		Engine.RunFrames(1);
+		Vector3 fled = fish.transform.position;
+		Engine.RunFrames(10);
+		Vector3 away = fish.transform.position - fled;
+		Assert.InRange(away.magnitude, 10 * 2.5f * Time.deltaTime - 1e-4f, 10 * 15 * Time.deltaTime + 1e-4f);
+		Assert.True(Vector3.Normalize(away).z < -0.9f);
+
+		// Calm again 3 to 6 s after the player leaves.
+		player.transform.position = new Vector3(0, 30, 1000);
+		Engine.RunFrames(350);
+		Vector3 calm = fish.transform.position;
+		Engine.RunFrames(1);
+		Assert.True(Vector3.Distance(calm, fish.transform.position) <= 3 * Time.deltaTime + 1e-4f);
 	}
 
 	[Fact]
