@@ -33,7 +33,7 @@ namespace UnityEngine {
 					due.Key.destroyed = true;
 				}
 				if(loadLevel) {
-					Reset();
+					Clear();
 				}
 				Input.keysUp.Clear();
 				GUI.clicked = false;
@@ -44,14 +44,18 @@ namespace UnityEngine {
 		/// Host: empties the scene, as loading a level does, and clears the input.
 		/// </summary>
 		public static void Reset() {
+			Clear();
+			Input.keysUp.Clear();
+			Input.buttons.Clear();
+			Input.axes.Clear();
+		}
+
+		static void Clear() {
 			foreach(GameObject gameObject in Objects.ToArray()) {
 				gameObject.Remove();
 			}
 			destroys.Clear();
 			loadLevel = false;
-			Input.keysUp.Clear();
-			Input.buttons.Clear();
-			Input.axes.Clear();
 		}
 
 		/// <summary>
