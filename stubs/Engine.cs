@@ -181,8 +181,16 @@ namespace UnityEngine {
 	/// lines starting with # are comments.
 	/// </summary>
 	public static class Resources {
+		static Dictionary<string, GameObject> loaded = new Dictionary<string, GameObject>();
+
+		/// <summary>
+		/// The file is read once; later loads return the same template.
+		/// </summary>
 		public static Object Load(string path) {
-			GameObject template = new GameObject(path, false);
+			if(loaded.TryGetValue(path, out GameObject template)) {
+				return template;
+			}
+			template = loaded[path] = new GameObject(path, false);
 			foreach(string line in File.ReadAllLines(Path.Combine(System.AppContext.BaseDirectory, "Resources", path + ".prefab"))) {
 				if(line.StartsWith("tag ")) {
 					template.tag = line.Substring(4);
