@@ -14,6 +14,8 @@ public class Bouyancy : MonoBehaviour
 
 
     void OnTriggerEnter(Collider other){
+        // Only a collider with its own rigidbody splashes and floats.
+        if (!other.gameObject.rigidbody) return;
 		if(Mathf.Abs(other.gameObject.rigidbody.velocity.y)>2f){
 			Debug.Log(other.gameObject.rigidbody.velocity.magnitude.ToString());
 			// Splash volume rises with speed: 6.5 m/s gives 0.5, and the result is clamped to
@@ -77,6 +79,7 @@ public class Bouyancy : MonoBehaviour
 
     void OnTriggerExit(Collider other)
     {
+        if (!other.gameObject.rigidbody) return;
         // A rising body (positive y velocity) is pushed down in proportion to its climb speed.
         other.gameObject.rigidbody.AddForce(Vector3.down * other.gameObject.rigidbody.velocity.y * SuctionEffect);
 

@@ -363,9 +363,9 @@ public class CubeController : MonoBehaviour {
 						
 						audio.pitch = GameController.NoteToPitch( SizeToNote(size));
 						Color otherColor = collision.gameObject.GetComponent<CubeController>().color;
-						// myV already includes otherV here. For equal cubes the weight is 1/(1+2)
-						// = 1/3.
-						SetColor(Color.Lerp(color,otherColor,otherV/(otherV +myV)));
+						// myV is the summed volume here, so the other colour weighs by its share:
+						// half for equal cubes.
+						SetColor(Color.Lerp(color,otherColor,otherV/myV));
 						// Flagging the other cube stops its own OnCollisionEnter from merging back
 						// into this one.
 						DestroyCube(collision.gameObject);

@@ -84,7 +84,7 @@ public class CubeFlower : MonoBehaviour {
 		// GetComponentInChildren also searches this object itself, so this may colour the flower's
 		// own renderer rather than a child's.
 		transform.GetComponentInChildren<Renderer>().material.color = RandomColor();
-		Transform RoundBit = transform.GetComponentInChildren<Transform>();
+		Transform RoundBit = transform.GetChild(0);
 		Vector3 OldRoundBit = RoundBit.localPosition;
 		// Full tilt lowers the centre by tiltCenterScale: a tilt of 2.5 with maxTilt 5 lowers it
 		// by 0.075.
@@ -95,7 +95,9 @@ public class CubeFlower : MonoBehaviour {
 	
 	void Update () {
 		// Degrees per frame, so the spin speed follows the frame rate.
-		transform.Rotate(Vector3.up, Rotate);
+		if(rotate){
+			transform.Rotate(Vector3.up, Rotate);
+		}
 	}
 	
 }

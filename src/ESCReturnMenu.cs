@@ -3,6 +3,7 @@ using UnityEngine;
 public class ESCReturnMenu : MonoBehaviour {
 	
 	private bool GuiOn;
+	private int GuiFrame;
 	
 	public int xPos = 575;
 	public int yPos = 300;
@@ -13,8 +14,9 @@ public class ESCReturnMenu : MonoBehaviour {
 		if(Input.GetKeyUp(KeyCode.Escape)){ // ESC
 			if(DetectOculus.OculusEnabled){
 				Application.LoadLevel(0);
-			} else {
+			} else if(!GuiOn){
 				GuiOn = true;
+				GuiFrame = Time.frameCount;
 			}
 		}
 		
@@ -23,8 +25,9 @@ public class ESCReturnMenu : MonoBehaviour {
 	
 	private void OnGUI() {
 		if(GuiOn){
-			// A second Escape while the box is showing confirms the return.
-			if(Input.GetKeyUp(KeyCode.Escape)){ // ESC
+			// A second Escape, in a later frame than the one that opened the box, confirms the
+			// return.
+			if(Input.GetKeyUp(KeyCode.Escape) && Time.frameCount > GuiFrame){ // ESC
 				Application.LoadLevel(0);
 			}
 			GUI.Box(new Rect(xPos,yPos + 10,120,90),"Return to Menu?");

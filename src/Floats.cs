@@ -8,10 +8,8 @@ public class Floats : MonoBehaviour {
 	public float WaterElevation;
 	public float Upforce;
 	
-	void Update(){
+	void FixedUpdate(){
 		if(Underwater){
-			// Force is added every frame in Update instead of FixedUpdate, so lift depends on
-			// frame rate.
 			gameObject.rigidbody.AddForce(0,Upforce,0);
 		}
 	}

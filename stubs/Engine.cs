@@ -13,15 +13,21 @@ namespace UnityEngine {
 		public static readonly List<GameObject> Objects = new List<GameObject>();
 		internal static List<KeyValuePair<Object, float>> destroys = new List<KeyValuePair<Object, float>>();
 		internal static bool loadLevel;
+		static float fixedSteps;
 
 		/// <summary>
-		/// Host: each frame advances the time, starts new scripts, calls Update and OnGUI on active
-		/// ones, then carries out destroys and a level load and clears the frame's input.
+		/// Host: each frame advances the time, starts new scripts, calls FixedUpdate once for each
+		/// fixed step that the frame's time completes, then Update and OnGUI on active ones, then
+		/// carries out destroys and a level load and clears the frame's input.
 		/// </summary>
 		public static void RunFrames(int frames) {
 			for(int i = 0; i < frames; i++) {
 				Time.time += Time.deltaTime;
+				Time.frameCount++;
 				CallAll("Start");
+				for(fixedSteps += Time.deltaTime; fixedSteps >= Time.fixedDeltaTime; fixedSteps -= Time.fixedDeltaTime) {
+					CallAll("FixedUpdate");
+				}
 				CallAll("Update");
 				GUI.Labels.Clear();
 				CallAll("OnGUI");
@@ -78,6 +84,7 @@ namespace UnityEngine {
 		public static float time;
 		public static float timeScale = 1f;
 		public static float fixedDeltaTime = 0.02f;
+		public static int frameCount;
 
 		/// <summary>
 		/// Host: the real seconds one frame lasts.

@@ -217,6 +217,8 @@ namespace UnityEngine {
 		/// </summary>
 		public void Rotate(Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis(angle, axis); }
 
+		public Transform GetChild(int index) { return children[index]; }
+
 		public void LookAt(Vector3 worldPosition) { rotation = Quaternion.LookRotation(worldPosition - position); }
 
 		internal override Component Clone() {

@@ -153,7 +153,7 @@ public class CubeTests {
 		}
 		Engine.RunFrames(1);
 		Assert.Equal(Mathf.Pow(2, 1f / 3f), merged.size, 4);
-		Assert.Equal(Color.Lerp(Color.red, Color.blue, 1f / 3f), merged.color);
+		Assert.Equal(Color.Lerp(Color.red, Color.blue, 0.5f), merged.color);
 		Assert.False(other);
 		Assert.Equal(before - 1, CubeController.CubeCount);
 	}

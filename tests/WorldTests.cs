@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -48,8 +47,11 @@ public class WorldTests {
 		petal.AddComponent<Renderer>();
 		CubeFlower flower = new GameObject("Flower").AddComponent<CubeFlower>();
 		flower.petal = petal;
+		GameObject centre = new GameObject("RoundBit");
+		centre.AddComponent<Renderer>();
+		centre.transform.parent = flower.transform;
 		Engine.RunFrames(1);
-		System.Collections.Generic.List<GameObject> petals = Engine.Objects.FindAll(o => o.transform.parent == flower.transform);
+		System.Collections.Generic.List<GameObject> petals = Engine.Objects.FindAll(o => o.transform.parent == flower.transform && o != centre);
 		Assert.InRange(petals.Count, 3, 14);
 		float size = petals[0].transform.localScale.x;
 		Assert.InRange(size, 0.2f, 3f);
@@ -59,6 +61,11 @@ public class WorldTests {
 			Color color = grown.GetComponent<Renderer>().material.color;
 			Assert.InRange(color.r, 0f, 1f);
 		}
+		// The centre piece, not the flower, is lowered by the tilt and sized like the petals.
+		Assert.Equal(Vector3.one, flower.transform.localScale);
+		Assert.Equal(Vector3.zero, flower.transform.position);
+		Assert.Equal(size, centre.transform.localScale.x);
+		Assert.InRange(centre.transform.localPosition.y, -flower.tiltCenterScale, 0f);
 		Quaternion before = flower.transform.rotation;
 		Engine.RunFrames(1);
 		Assert.NotEqual(before, flower.transform.rotation);
@@ -196,19 +203,23 @@ public class WorldTests {
 		Input.ReleaseKey(KeyCode.Escape);
 		Engine.RunFrames(1);
 		Assert.Equal(new[] { "Return to Menu?", "Yes", "No" }, GUI.Labels);
-		Assert.Equal(0, Application.loadedLevel);
+		Assert.Equal(3, Application.loadedLevel);
 
-		// The box open without a key: No closes it, Yes loads the menu.
-		menu = new GameObject("Menu").AddComponent<ESCReturnMenu>();
-		FieldInfo guiOn = typeof(ESCReturnMenu).GetField("GuiOn", BindingFlags.Instance | BindingFlags.NonPublic);
-		guiOn.SetValue(menu, true);
-		Application.loadedLevel = 3;
+		// No closes the box; Yes loads the menu, and so does a second Escape.
 		GUI.Click(menu.xPos + 30, menu.yPos + 75);
 		Engine.RunFrames(2);
 		Assert.Empty(GUI.Labels);
 		Assert.Equal(3, Application.loadedLevel);
-		guiOn.SetValue(menu, true);
+		Input.ReleaseKey(KeyCode.Escape);
+		Engine.RunFrames(1);
 		GUI.Click(menu.xPos + 30, menu.yPos + 45);
+		Engine.RunFrames(1);
+		Assert.Equal(0, Application.loadedLevel);
+		new GameObject("Menu").AddComponent<ESCReturnMenu>();
+		Application.loadedLevel = 3;
+		Input.ReleaseKey(KeyCode.Escape);
+		Engine.RunFrames(1);
+		Input.ReleaseKey(KeyCode.Escape);
 		Engine.RunFrames(1);
 		Assert.Equal(0, Application.loadedLevel);
 	}
