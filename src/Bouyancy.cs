@@ -41,14 +41,14 @@ public class Bouyancy : MonoBehaviour
 
         if (other.gameObject.tag != "Ground")
         {
-            Floats float1 = other.gameObject.GetComponent<Floats>();
-            if (float1 && other.gameObject.rigidbody)
+            Floats floats = other.gameObject.GetComponent<Floats>();
+            if (floats && other.gameObject.rigidbody)
             {
                 // Store the body's own drag before overriding it, so OnTriggerExit can put it
                 // back.
-                float1.airDrag = other.gameObject.rigidbody.drag;
-                float1.Underwater = true;
-                float1.WaterElevation = this.gameObject.transform.parent.transform.position.y;
+                floats.airDrag = other.gameObject.rigidbody.drag;
+                floats.Underwater = true;
+                floats.WaterElevation = this.gameObject.transform.parent.transform.position.y;
                 other.gameObject.rigidbody.drag = this.WaterDrag;
             }
         }
@@ -59,8 +59,8 @@ public class Bouyancy : MonoBehaviour
     {
         if (other.gameObject.tag != "Ground")
         {
-            Floats float1 = other.gameObject.GetComponent<Floats>();
-            if (float1 && other.gameObject.rigidbody)
+            Floats floats = other.gameObject.GetComponent<Floats>();
+            if (floats && other.gameObject.rigidbody)
             {
 
                 float surface = transform.parent.transform.position.y;
@@ -69,8 +69,8 @@ public class Bouyancy : MonoBehaviour
                 // Shifting by 0.5 and clamping to 0..1 ramps the force: 0.5 above the surface
                 // gives 0, 0.5 below or deeper gives full Density * BouyancyAdjust.
                 difference = Mathf.Clamp(difference+0.5f,0,1);
-                Debug.Log(difference.ToString()+":"+float1.Density.ToString()+":"+BouyancyAdjust +":"+ ((float1.Density * difference) *BouyancyAdjust));
-                other.gameObject.rigidbody.AddForce(Vector3.up * float1.Density * difference * BouyancyAdjust);
+                Debug.Log(difference.ToString()+":"+floats.Density.ToString()+":"+BouyancyAdjust +":"+ ((floats.Density * difference) *BouyancyAdjust));
+                other.gameObject.rigidbody.AddForce(Vector3.up * floats.Density * difference * BouyancyAdjust);
             }
         }
 
@@ -96,12 +96,12 @@ public class Bouyancy : MonoBehaviour
 
         if (other.gameObject.tag != "Ground")
         {
-            Floats float1 = other.gameObject.GetComponent<Floats>();
-            if (float1 && other.gameObject.rigidbody)
+            Floats floats = other.gameObject.GetComponent<Floats>();
+            if (floats && other.gameObject.rigidbody)
             {
-                other.gameObject.rigidbody.drag = float1.airDrag;
-                float1.Underwater = false;
-                float1.WaterElevation = 0;
+                other.gameObject.rigidbody.drag = floats.airDrag;
+                floats.Underwater = false;
+                floats.WaterElevation = 0;
             }
         }
     }

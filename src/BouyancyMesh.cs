@@ -21,10 +21,10 @@ public class BouyancyMesh : MonoBehaviour
         }
         else
         {
-            Floats float1 = other.gameObject.GetComponent<Floats>();
-            if (float1)
+            Floats floats = other.gameObject.GetComponent<Floats>();
+            if (floats)
             {
-                float1.Upforce = 0;
+                floats.Upforce = 0;
             }
         }
 
@@ -42,10 +42,10 @@ public class BouyancyMesh : MonoBehaviour
         }
         else
         {
-            Floats float1 = other.gameObject.GetComponent<Floats>();
-            if (float1)
+            Floats floats = other.gameObject.GetComponent<Floats>();
+            if (floats)
             {
-                float1.Upforce = float1.Density * BouyancyAdjust;
+                floats.Upforce = floats.Density * BouyancyAdjust;
             }
         }
     }
@@ -55,8 +55,8 @@ public class BouyancyMesh : MonoBehaviour
     {
         if (other.gameObject.tag != "Ground")
         {
-            Floats float1 = other.gameObject.GetComponent<Floats>();
-            if (float1 && other.gameObject.rigidbody)
+            Floats floats = other.gameObject.GetComponent<Floats>();
+            if (floats && other.gameObject.rigidbody)
             {
 
                 // Example: transform at y = 2 with WaterOffset -1 puts the surface at y = 1.
@@ -66,7 +66,7 @@ public class BouyancyMesh : MonoBehaviour
                 // Full force from 0.5 below the surface down, none from 0.5 above, linear in
                 // between.
                 difference = Mathf.Clamp(difference + 0.5f, 0, 1);
-                other.gameObject.rigidbody.AddForce(Vector3.up * float1.Density * difference * BouyancyAdjust);
+                other.gameObject.rigidbody.AddForce(Vector3.up * floats.Density * difference * BouyancyAdjust);
             }
         }
     }
@@ -95,13 +95,13 @@ public class BouyancyMesh : MonoBehaviour
                     other.gameObject.rigidbody.velocity.magnitude / 2;
                 Destroy(MyInstantiatedPrefab, 3f);
             }
-            Floats float1 = other.gameObject.GetComponent<Floats>();
-            if (float1 && other.gameObject.rigidbody)
+            Floats floats = other.gameObject.GetComponent<Floats>();
+            if (floats && other.gameObject.rigidbody)
             {
                 // Keep the pre-water drag so WaterExit can restore it.
-                float1.airDrag = other.gameObject.rigidbody.drag;
-                float1.Underwater = true;
-                float1.WaterElevation = transform.position.y + WaterOffset;
+                floats.airDrag = other.gameObject.rigidbody.drag;
+                floats.Underwater = true;
+                floats.WaterElevation = transform.position.y + WaterOffset;
                 other.gameObject.rigidbody.drag = this.WaterDrag;
             }
         }
@@ -125,13 +125,13 @@ public class BouyancyMesh : MonoBehaviour
                 Destroy(MyInstantiatedPrefab, 3f);
             }
 
-            Floats float1 = other.gameObject.GetComponent<Floats>();
-            if (float1 && other.gameObject.rigidbody)
+            Floats floats = other.gameObject.GetComponent<Floats>();
+            if (floats && other.gameObject.rigidbody)
             {
                 // Restores the drag saved in WaterEnter.
-                other.gameObject.rigidbody.drag = float1.airDrag;
-                float1.Underwater = false;
-                float1.WaterElevation = 0;
+                other.gameObject.rigidbody.drag = floats.airDrag;
+                floats.Underwater = false;
+                floats.WaterElevation = 0;
             }
         }
 
