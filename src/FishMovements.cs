@@ -35,10 +35,10 @@ public class FishMovements : MonoBehaviour {
 	void FindNewHeading(bool scared) {
 		// Counts attempts: after 20 blocked tries the fish stops aiming off the player and picks
 		// any direction.
-		int tempInt = 0;
+		int attempts = 0;
 
 		do {
-			if(scared && tempInt < 20){
+			if(scared && attempts < 20){
 				Vector3 scareVector = transform.position - player.position;
 				// The heading is away from the player's position, and maxDist sets its length: 20
 				// units with the defaults.
@@ -51,7 +51,7 @@ public class FishMovements : MonoBehaviour {
 			} else {
 				destination.y = Mathf.Clamp(destination.y, yMin, yMax);
 			}
-			tempInt++;
+			attempts++;
 		} while(Physics.Linecast(transform.position, destination, 1));	
 	}
 	
