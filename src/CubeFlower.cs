@@ -22,7 +22,7 @@ public class CubeFlower : MonoBehaviour {
 	public bool differentSizePetals;
 	public bool differentTiltPetals;
 	
-	private float Rotate;
+	private float RotateSpeed;
 	private float floatPetalTilt;
 	
 	public bool rotate = true;
@@ -47,11 +47,11 @@ public class CubeFlower : MonoBehaviour {
 		// Kept in a field so the centre piece below can be lowered in proportion to the tilt.
 		floatPetalTilt = Random.Range(minTilt, maxTilt);
 		Quaternion petalTilt = Quaternion.AngleAxis(floatPetalTilt, Vector3.left);
-		Rotate = Random.Range(minRotate, maxRotate);
+		RotateSpeed = Random.Range(minRotate, maxRotate);
 		
 		// Counting from 1 to numPetals covers the full circle once, the last petal sitting at 360
 		// degrees.
-		for(int floatPetalCount = 1; floatPetalCount <= numPetals; floatPetalCount++){
+		for(int petalNumber = 1; petalNumber <= numPetals; petalNumber++){
 			
 			if(differentSizePetals){
 				size = Random.Range(petalSizeMin, petalSizeMax);
@@ -63,7 +63,7 @@ public class CubeFlower : MonoBehaviour {
 				petalTilt = Quaternion.AngleAxis(Random.Range(minTilt, maxTilt), Vector3.left);
 			}
 			
-			Quaternion rotation = Quaternion.AngleAxis(angleDifference * floatPetalCount, Vector3.up);
+			Quaternion rotation = Quaternion.AngleAxis(angleDifference * petalNumber, Vector3.up);
 			// The petal sits one unit out along its own heading, then is pushed out by its size so
 			// larger petals don't overlap.
 			Vector3 position = rotation * Vector3.forward;
@@ -96,7 +96,7 @@ public class CubeFlower : MonoBehaviour {
 	void Update () {
 		// Degrees per frame, so the spin speed follows the frame rate.
 		if(rotate){
-			transform.Rotate(Vector3.up, Rotate);
+			transform.Rotate(Vector3.up, RotateSpeed);
 		}
 	}
 	
