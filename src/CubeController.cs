@@ -101,7 +101,7 @@ public class CubeController : MonoBehaviour {
 	}
 
     public static void AddCubes(CubeController parent, int howMany, float initialSpeed, Collision collision, float changeMutate=0f) {
-       bool cubesAddedOK =  AddCubesBool(parent, howMany, initialSpeed, collision, changeMutate);
+       AddCubesBool(parent, howMany, initialSpeed, collision, changeMutate);
     }
 
 	public static bool AddCubesBool(CubeController parent, int howMany, float initialSpeed, Collision collision, float changeMutate =0f){
@@ -217,7 +217,7 @@ public class CubeController : MonoBehaviour {
         }
         if (CubeDead == false) {
             if (pause==false) {
-                this.gameObject.transform.Rotate(new Vector3(1,1,1), RotationSpeed*Time.deltaTime*direction);
+                this.gameObject.transform.Rotate(Vector3.one, RotationSpeed*Time.deltaTime*direction);
 				if(jumpTime < Time.time){
 					// Hops come every 8 to 18 s, and only while not paused.
 					jumpTime = Time.time + Random.Range(8f,18f);

@@ -108,6 +108,6 @@ public class GameController : MonoBehaviour {
     	foreach (ContactPoint contacts in collision.contacts){
     		return contacts.normal;
 		}
-		return new Vector3(0,0,0);
+		return Vector3.zero;
     }    
 }
