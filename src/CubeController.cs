@@ -271,9 +271,9 @@ public class CubeController : MonoBehaviour {
 						collisionForce +=1;
 						Vector3 direction = GameController.DirectionOnSide(collision);
 						direction.y=0;
-						Vector3 cubeAccelerationByPlayer = (direction * collisionForce * PlayerShoveBonus);
-						cubeAccelerationByPlayer = Vector3.ClampMagnitude(cubeAccelerationByPlayer, 350);
-						collision.gameObject.rigidbody.AddForce(cubeAccelerationByPlayer);
+						Vector3 playerAccelerationByCube = (direction * collisionForce * PlayerShoveBonus);
+						playerAccelerationByCube = Vector3.ClampMagnitude(playerAccelerationByCube, 350);
+						collision.gameObject.rigidbody.AddForce(playerAccelerationByCube);
 					}
 					//HIT THE BOTTOM
 					if(CollisionSide==GameController.Sides.Top){
@@ -327,11 +327,11 @@ public class CubeController : MonoBehaviour {
 						collisionForce *= Mathf.Clamp(collision.relativeVelocity.magnitude ,0f,15f);
 						collisionForce *=0.5f;
 						collisionForce +=2;
-						Vector3 cubeAccelerationByPlayer = (playerDirection*collisionForce*CubeShoveBonus);
-						cubeAccelerationByPlayer = Vector3.ClampMagnitude(cubeAccelerationByPlayer, 350);
+						Vector3 playerAccelerationByCube = (playerDirection*collisionForce*CubeShoveBonus);
+						playerAccelerationByCube = Vector3.ClampMagnitude(playerAccelerationByCube, 350);
 						//Cap the player' so that cube does not hit them like UFO
 
-						collision.gameObject.rigidbody.AddForce(cubeAccelerationByPlayer);
+						collision.gameObject.rigidbody.AddForce(playerAccelerationByCube);
 						Debug.Log("Cube Shove Player: "+(playerDirection*collisionForce*CubeShoveBonus).ToString());
 
 						
